@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Progress of an assigned task.
+/// </summary>
+[System.Serializable]
+public enum TaskStatus
+{
+    NoTask,
+    InProgress,
+    Done,
+}

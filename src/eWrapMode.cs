@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Play once or repeat.
+/// </summary>
+[System.Serializable]
+public enum eWrapMode
+{
+    ONCE,
+    LOOP,
+}
