@@ -71,7 +71,7 @@ public class ShipAutoDrive : MonoBehaviour {
 	/// it and stamps its start time.
 	/// </summary>
 	public virtual void Messanger(string text, float dur) {
-		Message tMessage = new Message();
+		Message2 tMessage = new Message2();
 		tMessage.text = text;
 		tMessage.duration = dur;
 		tMessage.active = false;
