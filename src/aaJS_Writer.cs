@@ -14,6 +14,7 @@ public class aaJS_Writer : MonoBehaviour
     public void Start()
     {
         State = -1;
+        theFile = new System.IO.StreamWriter("sequence.txt");
     }
     public void Update()
     {

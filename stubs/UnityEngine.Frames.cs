@@ -41,8 +41,6 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Component[] now = components.ToArray();
-            Time.realtimeSinceStartup += FrameTime;
-            time += FrameTime * Time.timeScale;
             foreach (Component c in now)
             {
                 if (IsEnabled(c) && started.Add(c))
@@ -50,6 +48,8 @@ namespace UnityEngine
                     Send(c, "Start");
                 }
             }
+            Time.realtimeSinceStartup += FrameTime;
+            time += FrameTime * Time.timeScale;
             while (fixedTime + Time.fixedDeltaTime <= time + 1e-7)
             {
                 fixedTime += Time.fixedDeltaTime;

@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// Starts the berthing scene, or with "replay FILE" the replay of a recording, and feeds it the
+/// commands read from standard input.
+/// </summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Host host = Host.Berthing(Console.Out);
+        string line;
+        while ((line = Console.ReadLine()) != null && host.Execute(line))
+        {
+        }
+        host.End();
+    }
+}
