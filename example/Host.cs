@@ -54,6 +54,35 @@ public class Host
         return host;
     }
 
+    /// <summary>
+    /// The replay scene: the ship with ShipAutoDriveInReplay, two tugs, the cranes, the camera and
+    /// the reader playing the recording.
+    /// </summary>
+    public static Host Replay(string recording, TextWriter output)
+    {
+        Host host = new Host(output);
+        host.BuildCommon();
+        ShipAutoDriveInReplay drive = host.Ship.AddComponent<ShipAutoDriveInReplay>();
+        drive.ReplayMode = true;
+        drive.ship = host.Ship;
+        drive.tug1 = host.Tug1;
+        drive.tug2 = host.Tug2;
+        drive.theCraneLoc = GameObject.Find("Cranes");
+        drive.theCam = host.Cam.GetComponent<Camera>();
+        drive.theSkin = new GUISkin();
+        host.Ship.AddComponent<FillContainer>();
+        // The recording moves the tugs; they do not sail the paths the replay script hands them.
+        host.Tug1.GetComponent<TugboatBehavior>().enabled = false;
+        host.Tug2.GetComponent<TugboatBehavior>().enabled = false;
+        aaJS_Reader reader = new GameObject("ReaderGO").AddComponent<aaJS_Reader>();
+        reader.Ship = host.Ship.transform;
+        reader.Tug1 = host.Tug1.transform;
+        reader.Tug2 = host.Tug2.transform;
+        reader.theSkin = drive.theSkin;
+        reader.sequenceData = new TextAsset(recording);
+        return host;
+    }
+
     private void BuildCommon()
     {
         Frames.Clear();

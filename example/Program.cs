@@ -9,7 +9,9 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Host host = Host.Berthing(Console.Out);
+        Host host = args.Length == 2 && args[0] == "replay"
+            ? Host.Replay(File.ReadAllText(args[1]), Console.Out)
+            : Host.Berthing(Console.Out);
         string line;
         while ((line = Console.ReadLine()) != null && host.Execute(line))
         {

@@ -63,6 +63,10 @@ public class ShipAutoDriveInReplay : MonoBehaviour
     public virtual void Messanger(string text, float dur)
     {
         Message2 msg = new Message2();
+        msg.text = text;
+        msg.duration = dur;
+        msg.active = false;
+        (messageQueue as UnityScript.Lang.Array).Push(msg);
     }
 
     public virtual void AutoDriveToEdge()

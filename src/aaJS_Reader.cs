@@ -322,7 +322,7 @@ public class aaJS_Reader : MonoBehaviour
             }
             GUILayout.EndVertical();
         }
-        else if (text != string.Empty)
+        else if (text != string.Empty || idx>=numRecords-1)
         {
             GUILayout.BeginVertical();
             GUILayout.Label (text, GUILayout.ExpandHeight (true));
@@ -342,6 +342,7 @@ public class aaJS_Reader : MonoBehaviour
                     // only the Begin page shows.
                     idx=0;
                     shipScript.state = 0;
+                    showLabel=true;
                 }
 
                 if (GUILayout.Button ("Quit", GUILayout.ExpandWidth (false)))
