@@ -36,12 +36,7 @@ public class Host
         Rigidbody body = host.Ship.rigidbody;
         ShipAutoDrive drive = host.Ship.AddComponent<ShipAutoDrive>();
         drive.control = host.Ship.AddComponent<ShipControls>();
-        drive.ship = host.Ship;
-        drive.tug1 = host.Tug1;
-        drive.tug2 = host.Tug2;
-        drive.theCraneLoc = GameObject.Find("Cranes");
-        drive.theCam = host.Cam.GetComponent<Camera>();
-        drive.theSkin = new GUISkin();
+        host.Wire(drive);
         host.Ship.AddComponent<FillContainer>();
         // Arriving under way: a ship at rest would count as stopped on the first step.
         body.velocity = host.Ship.transform.forward * 20;
@@ -64,12 +59,7 @@ public class Host
         host.BuildCommon();
         ShipAutoDriveInReplay drive = host.Ship.AddComponent<ShipAutoDriveInReplay>();
         drive.ReplayMode = true;
-        drive.ship = host.Ship;
-        drive.tug1 = host.Tug1;
-        drive.tug2 = host.Tug2;
-        drive.theCraneLoc = GameObject.Find("Cranes");
-        drive.theCam = host.Cam.GetComponent<Camera>();
-        drive.theSkin = new GUISkin();
+        host.Wire(drive);
         host.Ship.AddComponent<FillContainer>();
         // The recording moves the tugs; they do not sail the paths the replay script hands them.
         host.Tug1.GetComponent<TugboatBehavior>().enabled = false;
@@ -105,6 +95,19 @@ public class Host
         Cam.AddComponent<SmoothLookAt>().enabled = false;
         Cam.AddComponent<CustomMouseOrbit>().enabled = false;
         Cam.AddComponent<returntomenu>();
+    }
+
+    /// <summary>
+    /// Hands a ship script the scene objects it works with; both ship scripts name them alike.
+    /// </summary>
+    private void Wire(dynamic drive)
+    {
+        drive.ship = Ship;
+        drive.tug1 = Tug1;
+        drive.tug2 = Tug2;
+        drive.theCraneLoc = GameObject.Find("Cranes");
+        drive.theCam = Cam.GetComponent<Camera>();
+        drive.theSkin = new GUISkin();
     }
 
     private GameObject NewTug(string name, Vector3 position)

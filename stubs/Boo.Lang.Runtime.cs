@@ -243,52 +243,28 @@ namespace Boo.Lang.Runtime
         private static object Arithmetic(string operatorName, object lhs, object rhs)
         {
             TypeCode code = (TypeCode)Math.Max((int)Type.GetTypeCode(lhs.GetType()), (int)Type.GetTypeCode(rhs.GetType()));
-            if (code >= TypeCode.Single)
+            double a = Convert.ToDouble(lhs);
+            double b = Convert.ToDouble(rhs);
+            double result;
+            switch (operatorName)
             {
-                double a = Convert.ToDouble(lhs);
-                double b = Convert.ToDouble(rhs);
-                object result = Compare(operatorName, a.CompareTo(b)) ?? Apply(operatorName, a, b);
-                return code == TypeCode.Single && result is double d ? (float)d : result;
+                case "op_LessThan": return a < b;
+                case "op_GreaterThan": return a > b;
+                case "op_Addition": result = a + b; break;
+                case "op_Subtraction": result = a - b; break;
+                case "op_Multiply": result = a * b; break;
+                case "op_Division": result = code >= TypeCode.Single ? a / b : Math.Truncate(a / b); break;
+                default: throw new InvalidOperationException(operatorName);
             }
-            long x = Convert.ToInt64(lhs);
-            long y = Convert.ToInt64(rhs);
-            object value = Compare(operatorName, x.CompareTo(y)) ?? operatorName switch
+            if (code == TypeCode.Double)
             {
-                "op_Addition" => x + y,
-                "op_Subtraction" => x - y,
-                "op_Multiply" => x * y,
-                "op_Division" => x / y,
-                "op_Modulus" => x % y,
-                _ => throw new InvalidOperationException(operatorName),
-            };
-            return code <= TypeCode.Int32 && value is long l ? (int)l : value;
-        }
-
-        private static object Apply(string operatorName, double a, double b)
-        {
-            return operatorName switch
+                return result;
+            }
+            if (code == TypeCode.Single)
             {
-                "op_Addition" => a + b,
-                "op_Subtraction" => a - b,
-                "op_Multiply" => a * b,
-                "op_Division" => a / b,
-                "op_Modulus" => a % b,
-                _ => throw new InvalidOperationException(operatorName),
-            };
-        }
-
-        private static object Compare(string operatorName, int order)
-        {
-            return operatorName switch
-            {
-                "op_LessThan" => order < 0,
-                "op_LessThanOrEqual" => order <= 0,
-                "op_GreaterThan" => order > 0,
-                "op_GreaterThanOrEqual" => order >= 0,
-                "op_Equality" => order == 0,
-                "op_Inequality" => order != 0,
-                _ => null,
-            };
+                return (float)result;
+            }
+            return code <= TypeCode.Int32 ? (object)(int)result : (long)result;
         }
     }
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
             this = m > 1e-5f ? this / m : zero;
         }
 
-        public static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -137,10 +132,11 @@ namespace UnityEngine
                 Vector3 f = this * Vector3.forward;
                 Vector3 r = this * Vector3.right;
                 Vector3 u = this * Vector3.up;
-                double pitch = Math.Asin(Math.Clamp(-f.y, -1, 1));
+                double flat = Math.Sqrt((double)f.x * f.x + (double)f.z * f.z);
+                double pitch = Math.Atan2(-f.y, flat);
                 double yaw;
                 double roll = 0;
-                if (Math.Abs(f.y) < 0.9999f)
+                if (flat > 1e-5)
                 {
                     yaw = Math.Atan2(f.x, f.z);
                     roll = Math.Atan2(r.y, u.y);

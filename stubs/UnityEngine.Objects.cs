@@ -54,8 +54,6 @@ namespace UnityEngine
             return (T)GetComponent(typeof(T));
         }
 
-        internal List<Component> Components { get { return components; } }
-
         /// <summary>
         /// The first object in the scene with this name, or null.
         /// </summary>
