@@ -55,7 +55,7 @@ public class TugboatBehavior : MonoBehaviour
     public void FixedUpdate()
     {
         float step = speed * Time.deltaTime;
-        while (!Idle && step > 0)
+        while (!Idle)
         {
             if (moveInfo.nextPtIdx >= moveInfo.traj.length)
             {
