@@ -37,7 +37,6 @@ public class Host
         ShipAutoDrive drive = host.Ship.AddComponent<ShipAutoDrive>();
         drive.control = host.Ship.AddComponent<ShipControls>();
         host.Wire(drive);
-        host.Ship.AddComponent<FillContainer>();
         // Arriving under way: a ship at rest would count as stopped on the first step.
         body.velocity = host.Ship.transform.forward * 20;
         aaJS_Writer writer = new GameObject("WriterGO").AddComponent<aaJS_Writer>();
@@ -60,7 +59,6 @@ public class Host
         ShipAutoDriveInReplay drive = host.Ship.AddComponent<ShipAutoDriveInReplay>();
         drive.ReplayMode = true;
         host.Wire(drive);
-        host.Ship.AddComponent<FillContainer>();
         // The recording moves the tugs; they do not sail the paths the replay script hands them.
         host.Tug1.GetComponent<TugboatBehavior>().enabled = false;
         host.Tug2.GetComponent<TugboatBehavior>().enabled = false;
@@ -98,10 +96,12 @@ public class Host
     }
 
     /// <summary>
-    /// Hands a ship script the scene objects it works with; both ship scripts name them alike.
+    /// Hands a ship script the scene objects it works with (both ship scripts name them alike)
+    /// and gives the ship the FillContainer that the script's Start fills.
     /// </summary>
     private void Wire(dynamic drive)
     {
+        Ship.AddComponent<FillContainer>();
         drive.ship = Ship;
         drive.tug1 = Tug1;
         drive.tug2 = Tug2;
@@ -134,8 +134,9 @@ public class Host
             case "run":
                 return Run(int.Parse(rest, CultureInfo.InvariantCulture));
             case "click":
-                bool numbered = words.Length > 2 && int.TryParse(last, out int n) && !GUI.Drawn.Contains("button: " + rest);
-                GUI.Click(numbered ? name : rest, numbered ? int.Parse(last, CultureInfo.InvariantCulture) : 1);
+                int n = 1;
+                bool numbered = words.Length > 2 && int.TryParse(last, out n) && !GUI.Drawn.Contains("button: " + rest);
+                GUI.Click(numbered ? name : rest, numbered ? n : 1);
                 return true;
             case "slider":
                 GUI.QueueSlider(float.Parse(rest, CultureInfo.InvariantCulture));
