@@ -132,14 +132,18 @@ public class Host
         switch (words[0])
         {
             case "run":
-                return Run(int.Parse(rest, CultureInfo.InvariantCulture));
+                if (!int.TryParse(rest, NumberStyles.Integer, CultureInfo.InvariantCulture, out int frames))
+                    return Usage();
+                return Run(frames);
             case "click":
                 int n = 1;
                 bool numbered = words.Length > 2 && int.TryParse(last, out n) && !GUI.Drawn.Contains("button: " + rest);
                 GUI.Click(numbered ? name : rest, numbered ? n : 1);
                 return true;
             case "slider":
-                GUI.QueueSlider(float.Parse(rest, CultureInfo.InvariantCulture));
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float slider))
+                    return Usage();
+                GUI.QueueSlider(slider);
                 return true;
             case "key":
             case "release":
@@ -149,7 +153,9 @@ public class Host
                 Input.SetKey(rest, true);
                 return true;
             case "axis":
-                Input.SetAxis(name, float.Parse(last, CultureInfo.InvariantCulture));
+                if (words.Length < 3 || !float.TryParse(last, NumberStyles.Float, CultureInfo.InvariantCulture, out float axis))
+                    return Usage();
+                Input.SetAxis(name, axis);
                 return true;
             case "screen":
                 foreach (string drawn in GUI.Drawn)
@@ -157,9 +163,17 @@ public class Host
                 output.WriteLine(Status());
                 return true;
             default:
-                output.WriteLine("Commands: run N, click CAPTION [N], slider V, key NAME, hold NAME, release NAME, axis NAME V, screen");
-                return true;
+                return Usage();
         }
+    }
+
+    /// <summary>
+    /// Answers a command that is unknown or whose number doesn't read; the scene goes on.
+    /// </summary>
+    private bool Usage()
+    {
+        output.WriteLine("Commands: run N, click CAPTION [N], slider V, key NAME, hold NAME, release NAME, axis NAME V, screen");
+        return true;
     }
 
     private bool Run(int frames)
@@ -196,8 +210,8 @@ public class Host
     }
 
     /// <summary>
-    /// The ship's state, where the ship, tugs and camera are, the ship's yaw and where the camera
-    /// looks.
+    /// The ship's state, where the ship, tugs and camera are, the ship's yaw, where the camera
+    /// looks and, in the berthing scene, where the buoy is.
     /// </summary>
     public string Status()
     {
@@ -206,7 +220,8 @@ public class Host
         return string.Format(CultureInfo.InvariantCulture,
             "state {0} | ship {1} yaw {2:0.##} | tug 1 {3} | tug 2 {4} | camera {5} facing {6} | time {7:0.##}",
             state, Ship.transform.position, Ship.transform.eulerAngles.y, Tug1.transform.position,
-            Tug2.transform.position, Cam.transform.position, Cam.transform.forward, Time.time);
+            Tug2.transform.position, Cam.transform.position, Cam.transform.forward, Time.time)
+            + (Mover ? " | buoy " + Mover.transform.position : "");
     }
 
     /// <summary>
