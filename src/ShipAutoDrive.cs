@@ -58,8 +58,7 @@ public class ShipAutoDrive : MonoBehaviour {
 		(this.GetComponent(typeof(FillContainer)) as FillContainer).Fill();
 		UnityEngine.GameObject writer = UnityEngine.GameObject.Find("WriterGO");
 		if ((bool)writer) {
-			// A missing "WriterGO" leaves RecordScript null, and FixedUpdate then writes State to
-			// it without a check.
+			// A missing "WriterGO" leaves RecordScript null, and FixedUpdate then records nothing.
 			RecordScript = (writer.GetComponent(typeof(aaJS_Writer)) as aaJS_Writer);
 			if (RuntimeServices.EqualityOperator(RecordScript, null)) {
 				UnityEngine.MonoBehaviour.print("NO SCRIPT!!!");
@@ -439,8 +438,11 @@ public class ShipAutoDrive : MonoBehaviour {
 	public virtual void FixedUpdate() {
 		if (ReplayMode) return;
 		// Writes the current state to the recorder every physics step so a replay can follow the
-		// same sequence. RecordScript is only set if a "WriterGO" object exists.
-		RuntimeServices.SetProperty(RecordScript, "State", state);
+		// same sequence. RecordScript is only set if a "WriterGO" object exists; without one
+		// nothing is recorded.
+		if (RecordScript != null) {
+			RuntimeServices.SetProperty(RecordScript, "State", state);
+		}
 		// Corners are at ±16 across and +50 / -40 along the hull. Indices 0 and 1 are the forward
 		// pair, which get kI 25. The aft pair gets kI 50.
 		UnityScript.Lang.Array pontPos = new UnityScript.Lang.Array(new object[] {ship.transform.TransformPoint(new UnityEngine.Vector3((float)16, (float)0, (float)50)), ship.transform.TransformPoint(new UnityEngine.Vector3((float)-16, (float)0, (float)50)), ship.transform.TransformPoint(new UnityEngine.Vector3((float)16, (float)0, (float)-40)), ship.transform.TransformPoint(new UnityEngine.Vector3((float)-16, (float)0, (float)-40))});

@@ -13,19 +13,13 @@ public class aaJS_Reader : MonoBehaviour
     public float PlaySpeed=1.0f;
     public int idx=0;
     public int prevIdx=0;
+    private float idxFraction=0;
     public string text=string.Empty;
     public bool showLabel=true;
     private int wid=550;
     private int hei=200;
     private Rect msgRect;
     public GUISkin theSkin;
-    public aaJS_Reader()
-    {
-        // Centers the message window using the screen size at construction time; it is not
-        // recomputed on resize.
-        msgRect = new Rect(Screen.width / 2 - wid / 2, Screen.height / 2 - hei / 2, wid, hei);
-    }
-
     public object theFile;
     public TextAsset sequenceData;
     public dynamic shipScript;
@@ -53,6 +47,9 @@ public class aaJS_Reader : MonoBehaviour
     /// </summary>
     public void Start()
     {
+        // Centers the message window using the screen size at start; it is not recomputed on
+        // resize. The screen may not be read in a MonoBehaviour constructor.
+        msgRect = new Rect(Screen.width / 2 - wid / 2, Screen.height / 2 - hei / 2, wid, hei);
         shipScript = Ship.GetComponent(typeof(ShipAutoDriveInReplay));
 
         // This local shadows the field, which is assigned once parsing ends.
@@ -159,8 +156,11 @@ public class aaJS_Reader : MonoBehaviour
         }
         else if (item.state!=0)
             shipScript.state = (ShipDriveState)item.state;
-        // Truncation means speeds below 1 freeze playback; at 1.5 idx only moves by one each step.
-        idx = (int)(idx + PlaySpeed);
+        // The fraction idx cannot hold is carried to the next step, so speeds below 1 or with a
+        // fraction play back at the speed shown.
+        float next = idx + idxFraction + PlaySpeed;
+        idx = (int)next;
+        idxFraction = next - idx;
     }
 
     /// <summary>

@@ -216,12 +216,22 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A fixed 1024 x 768 screen.
+    /// A fixed 1024 x 768 screen. Like the engine, it may not be read while a component is being
+    /// constructed.
     /// </summary>
     public static class Screen
     {
-        public static int width { get { return 1024; } }
-        public static int height { get { return 768; } }
+        internal static bool Constructing;
+
+        public static int width { get { return Read(1024); } }
+        public static int height { get { return Read(768); } }
+
+        private static int Read(int size)
+        {
+            if (Constructing)
+                throw new InvalidOperationException("Screen may not be read in a MonoBehaviour constructor; read it in Awake or Start.");
+            return size;
+        }
     }
 
     /// <summary>

@@ -37,7 +37,16 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T component = new T();
+            Screen.Constructing = true;
+            T component;
+            try
+            {
+                component = new T();
+            }
+            finally
+            {
+                Screen.Constructing = false;
+            }
             component.gameObject = this;
             components.Add(component);
             Frames.Add(component);

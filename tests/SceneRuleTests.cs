@@ -61,6 +61,8 @@ public class SceneRuleTests
     [Fact]
     public void BuoyancyLiftsAHullBelowTheWaterline()
     {
+        // As in a scene without the recorder.
+        drive.RecordScript = null;
         host.Ship.transform.position = new Vector3(-20, 30, -200);
         Time.timeScale = 1;
         host.Execute("run 1");
