@@ -70,7 +70,7 @@ public class ShipAutoDrive : MonoBehaviour {
 	/// it and stamps its start time.
 	/// </summary>
 	public virtual void Messanger(string text, float dur) {
-		Message2 tMessage = new Message2();
+		Message tMessage = new Message();
 		tMessage.text = text;
 		tMessage.duration = dur;
 		tMessage.active = false;

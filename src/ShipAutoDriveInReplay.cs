@@ -62,7 +62,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
 
     public virtual void Messanger(string text, float dur)
     {
-        Message2 msg = new Message2();
+        Message msg = new Message();
         msg.text = text;
         msg.duration = dur;
         msg.active = false;

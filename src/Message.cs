@@ -4,7 +4,7 @@ using System;
 /// Serializable so Unity can save and show instances in the inspector.
 /// </summary>
 [Serializable]
-public class Message2 {
+public class Message {
     // The Message's text
     public string text;
     // The Message's lifetime
