@@ -22,7 +22,7 @@ public class aaJS_Reader : MonoBehaviour
     public GUISkin theSkin;
     public object theFile;
     public TextAsset sequenceData;
-    public dynamic shipScript;
+    public ShipAutoDriveInReplay shipScript;
 
     public int numRecords = 0;
     /// <summary>
@@ -50,7 +50,7 @@ public class aaJS_Reader : MonoBehaviour
         // Centers the message window using the screen size at start; it is not recomputed on
         // resize. The screen may not be read in a MonoBehaviour constructor.
         msgRect = new Rect(Screen.width / 2 - wid / 2, Screen.height / 2 - hei / 2, wid, hei);
-        shipScript = Ship.GetComponent(typeof(ShipAutoDriveInReplay));
+        shipScript = Ship.GetComponent<ShipAutoDriveInReplay>();
 
         // This local shadows the field, which is assigned once parsing ends.
         int numRecords = 0;

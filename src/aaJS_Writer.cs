@@ -9,7 +9,7 @@ public class aaJS_Writer : MonoBehaviour
     public Transform Ship;
     public Transform Tug1;
     public Transform Tug2;
-    private dynamic theFile;
+    private System.IO.StreamWriter theFile;
     public int State;
     public void Start()
     {
