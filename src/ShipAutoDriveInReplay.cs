@@ -404,17 +404,16 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         int w = 0;
         int j = 0;
         int c = 0;
-        // h is used as the panel width and w as its height: 130 wide by 170 tall.
-        h = 130;
-        w = 170;
-        GUI.BeginGroup(new Rect((float) 8, (float) 5, (float) h, (float) w));
-        GUI.Box(new Rect((float) 0, (float) 0, (float) h, (float) w), "View from");
+        w = 130;
+        h = 170;
+        GUI.BeginGroup(new Rect(8, 5, w, h));
+        GUI.Box(new Rect(0, 0, w, h), "View from");
         c = 5;
         j = 1;
         // Row offsets use integer maths, j*170/6: 28, 56, 85, 113, 141 for j = 1 to 5. Each row is
         // 170/5 - 2 = 32 tall.
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Ship"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Ship"))
         {
             // Only one camera script is enabled at a time, so the two never fight over the camera.
             RuntimeServices.SetProperty(camScLook, "enabled", false);
@@ -424,8 +423,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 2;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Cranes"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Cranes"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", false);
             RuntimeServices.SetProperty(camScOrbit, "enabled", true);
@@ -438,8 +437,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 3;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Tugboat 1"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Tugboat 1"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", false);
             RuntimeServices.SetProperty(camScOrbit, "enabled", true);
@@ -448,8 +447,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 4;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Tugboat 2"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Tugboat 2"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", false);
             RuntimeServices.SetProperty(camScOrbit, "enabled", true);
@@ -458,8 +457,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 5;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "TopView"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "TopView"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", false);
             // Both camera scripts are disabled so neither overrides the fixed top-down pose set
@@ -473,12 +472,12 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         GUI.EndGroup();
         GUI.EndGroup();
         // A second panel, the same size, placed 10 pixels to the right of the first.
-        GUI.BeginGroup(new Rect((float) (10 + h), (float) 5, (float) h, (float) w));
-        GUI.Box(new Rect((float) 0, (float) 0, (float) h, (float) w), "Look toward");
+        GUI.BeginGroup(new Rect(10 + w, 5, w, h));
+        GUI.Box(new Rect(0, 0, w, h), "Look toward");
         c = 5;
         j = 1;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Ship"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Ship"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", true);
             RuntimeServices.SetProperty(camScOrbit, "enabled", false);
@@ -486,8 +485,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 2;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Tugboat 1"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Tugboat 1"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", true);
             RuntimeServices.SetProperty(camScOrbit, "enabled", false);
@@ -495,8 +494,8 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         GUI.EndGroup();
         j = 3;
-        GUI.BeginGroup(new Rect((float) 5, (j * w / (c + 1)), (float) (h - 5), (w / c - 2)));
-        if (GUI.Button(new Rect((float) 0, (float) 5, (float) (h - 15), 20f), "Tugboat 2"))
+        GUI.BeginGroup(new Rect(5, j * h / (c + 1), w - 5, h / c - 2));
+        if (GUI.Button(new Rect(0, 5, w - 15, 20), "Tugboat 2"))
         {
             RuntimeServices.SetProperty(camScLook, "enabled", true);
             RuntimeServices.SetProperty(camScOrbit, "enabled", false);
