@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 using UnityScript.Lang;
-using System.Runtime.CompilerServices;
 using Boo.Lang.Runtime;
 
 [Serializable]
@@ -81,7 +80,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
     {
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         // Offset from the fixed port centre to the ship. The Start state scales it to place the
         // outer-ring target.
@@ -395,7 +394,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         else if (state == ShipDriveState.RotateToDock5) Time.timeScale = (float) 0;
     }
 
-    public new virtual void OnGUI()
+    public virtual void OnGUI()
     {
         // Reset to the default skin so the buttons never use theSkin; only the message label
         // switches to it.
