@@ -153,7 +153,7 @@ public class ShipAutoDrive : MonoBehaviour {
 		// bwPos is 75 units ahead of the ship's origin along its local z. It is the reference
 		// point for the target and rotation-point distance checks.
 		UnityEngine.Vector3 bwPos = transform.TransformPoint(new UnityEngine.Vector3((float)0, (float)0, (float)75));
-		object tVar;
+		string tVar;
 		UnityEngine.Vector3 nextPos;
 		// Thrust and steer are zeroed every frame. A state that does not set them applies no
 		// force; Prompt returns here with both at 0.
@@ -172,7 +172,7 @@ public class ShipAutoDrive : MonoBehaviour {
 			state = ShipDriveState.DriveToOuterRing;
 			UnityEngine.MonoBehaviour.print("State = start");
 			tVar = ("As the ship approaches the port, it will begin slowing down.  At the same time, " + "the captain will coordinate the dispatch of a harbor pilot.\n\n" + "The harbor pilot is intimately familiar with the water around the port and is specially " + "qualified to pilot the ship in the viscinity of the port and" + " coordinate the movement of the tugboats used to berth the ship.");
-			Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)20);
+			Messanger(tVar, 20);
 		} else if (state == ShipDriveState.DriveToOuterRing) {
 			float distToTarg = (bwPos - targP).magnitude;
 			AutoDriveToEdge();
@@ -201,11 +201,11 @@ public class ShipAutoDrive : MonoBehaviour {
 				// the script.
 				UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", tObj)});
 				tVar = ("The exact maneuver needed to berth the ship depends on the port layout and the " + "direction from which the ship arrives.\n\n" + "In this case, a straight approach will be demonstrated.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)15);
+				Messanger(tVar, 15);
 				tVar = ("Here the harbor pilot is using one of the tugboats to approach the ship.  As " + "the tugboat approaches, the ship further reduces speed.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)16);
+				Messanger(tVar, 16);
 				tVar = ("As the harbor pilot arrives with the tugboat, the incoming ship" + "  will slow down  further to allow the tugboat to approach and let the harbor pilot board.\n\n" + "The ship can completely stop, but in busy ports in order to save time, the pilot may board while " + "the ship is moving.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)20);
+				Messanger(tVar, 20);
 			}
 			if (distToTarg < 10) {
 				control.thrust = 0;
@@ -229,7 +229,7 @@ public class ShipAutoDrive : MonoBehaviour {
 					RuntimeServices.SetProperty(tObj, "nextPtIdx", tIdx);
 					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", tObj)});
 					tVar = ("Once the harbor pilot is boarded and in control of the ship, additional tugboats are dispatched" + " to help with the berthing maneuver.\n\n" + "The tugboat that ferried the harbor pilot will take the right towing position.\n\n" + "One additional tugboat is dispatched to help tow the ship.");
-					Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)20);
+					Messanger(tVar, 20);
 				}
 			}
 			float pilotAngle;
@@ -276,7 +276,7 @@ public class ShipAutoDrive : MonoBehaviour {
 				nextPos = transform.position + 130 * ship.transform.forward - 42 * ship.transform.right;
 				UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
 				tVar = ("The first tugboat will be pulling this ship from the right side.\n\n" + "The second tugboat will maneuver to a similar towing position on the left side.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)10);
+				Messanger(tVar, 10);
 			}
 		} else if (state == ShipDriveState.PulledStraightPre) {
 			// These two states each last a single frame: PulledStraightPre queues tug1's path, and
@@ -297,7 +297,7 @@ public class ShipAutoDrive : MonoBehaviour {
 			state = ShipDriveState.PulledStraight1;
 		} else if (state == ShipDriveState.PulledStraight1) {
 			tVar = "Tugboats move relatively slow but have powerful engines.";
-			Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)10);
+			Messanger(tVar, 10);
 			state = ShipDriveState.WaitForTugToPull;
 		} else if (state == ShipDriveState.WaitForTugToPull) {
 			UnityEngine.Vector3 tug1Pos;
@@ -323,7 +323,7 @@ public class ShipAutoDrive : MonoBehaviour {
 				// ahead and 22 to the left, taken in the ship's frame at this moment.
 				RotationPoint = transform.TransformPoint(new UnityEngine.Vector3((float)-22, (float)0, (float)350));
 				tVar = ("With both tugboats in place, the ship is slowly towed towards the berth.\n\n" + "Depending on the size of the ship and the layout of the port, the harbor pilot " + "may partially use the ship's engines to help the tugboats tow the ship.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)18);
+				Messanger(tVar, 18);
 			}
 		} else if (state == ShipDriveState.PulledStraight2) {
 			TowToRotationPoint();
@@ -387,7 +387,7 @@ public class ShipAutoDrive : MonoBehaviour {
 			rigidbody.drag = 0.95f;
 			state = ShipDriveState.RotateToDock2;
 			tVar = ("Once the ship is near the berth, the tow cables are released and the tugboats will " + "now maneuver so they can push the boat sideways towards the berth.\n\n" + "Some ships have small engines that can produce sideways thrust; here the tugboats will carefully" + " push the ship on its side.");
-			Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)20);
+			Messanger(tVar, 20);
 			RuntimeServices.SetProperty(tug1Sc, "showRope", false);
 			RuntimeServices.SetProperty(tug2Sc, "showRope", false);
 		} else if (state == ShipDriveState.RotateToDock2) {
@@ -404,7 +404,7 @@ public class ShipAutoDrive : MonoBehaviour {
 				}
 				state = ShipDriveState.RotateToDock3;
 				tVar = ("All maneuvers involving multiple tugboats require careful coordination. " + "It is the responsibility of the harbor pilot to coordinate the movement of " + "the tugboats and ensure the ship is moved as necessary.\n\nIt takes years of " + "experience to master the process, but it is always a stressful job.");
-				Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)20);
+				Messanger(tVar, 20);
 			}
 		} else if (state == ShipDriveState.RotateToDock3) {
 			RotateToDock();
@@ -415,10 +415,10 @@ public class ShipAutoDrive : MonoBehaviour {
 			}
 		} else if (state == ShipDriveState.RotateToDock4) {
 			tVar = ("When the ship is near enough, ropes can be used to fine tune its placement" + " and secure it to eliminate any movement during loading and unloading.\n\n" + "The ship is now docked.  A port specialist will now board in order to " + "negotiate the logistics of the unloading and loading process.");
-			Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)15);
+			Messanger(tVar, 15);
 			state = ShipDriveState.RotateToDock5;
 			tVar = "This demonstration is now completed!";
-			Messanger(((string)(System.Convert.ChangeType(tVar, typeof(string)))), (float)9999);
+			Messanger(tVar, 9999);
 		} else if (state == ShipDriveState.RotateToDock5) {
 			// Final state freezes simulation time. Messages still time out because OnGUI uses real
 			// time.

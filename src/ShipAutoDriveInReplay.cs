@@ -89,7 +89,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         // measured from this point rather than from the pivot.
         Vector3 _dpos = transform.TransformPoint(new Vector3((float) 0, (float) 0, (float) 75));
         float _dist;
-        object message;
+        string message;
         Vector3 _pt1;
         Vector3 _pt2;
         Vector3 targP2;
@@ -107,7 +107,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
             // The Start state lasts a single frame, so this first message is queued only once.
             state = ShipDriveState.DriveToOuterRing;
             message = "As the ship approaches the port, it will begin slowing down.  At the same time, " + "the captain will coordinate the dispatch of a harbor pilot.\n\n" + "The harbor pilot is intimately familiar with the water around the port and is specially " + "qualified to pilot the ship in the viscinity of the port and" + " coordinate the movement of the tugboats used to berth the ship.";
-            this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), 20);
+            this.Messanger(message, 20);
         }
         else if (state == ShipDriveState.DriveToOuterRing)
         {
@@ -141,11 +141,11 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 RuntimeServices.SetProperty(_o1, "nextPtIdx", _do1);
                 UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", _o1) });
                 message = "The exact maneuver needed to berth the ship depends on the port layout and the " + "direction from which the ship arrives.\n\n" + "In this case, a straight approach will be demonstrated.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 15);
+                this.Messanger(message, 15);
                 message = "Here the harbor pilot is using one of the tugboats to approach the ship.  As " + "the tugboat approaches, the ship further reduces speed.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 16);
+                this.Messanger(message, 16);
                 message = "As the harbor pilot arrives with the tugboat, the incoming ship" + "  will slow down  further to allow the tugboat to approach and let the harbor pilot board.\n\n" + "The ship can completely stop, but in busy ports in order to save time, the pilot may board while " + "the ship is moving.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 20);
+                this.Messanger(message, 20);
             }
             // This is the same one-shot guard for tug 2. It only fires once the bow point is
             // within 10 units of targP.
@@ -170,7 +170,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 RuntimeServices.SetProperty(_o2, "nextPtIdx", _do2);
                 UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", _o2) });
                 message = "Once the harbor pilot is boarded and in control of the ship, additional tugboats are dispatched" + " to help with the berthing maneuver.\n\n" + "The tugboat that ferried the harbor pilot will take the right towing position.\n\n" + "One additional tugboat is dispatched to help tow the ship.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 20);
+                this.Messanger(message, 20);
             }
             // Angle in degrees between the ship's heading and tug 1's heading. Below 0.2 degrees
             // the tug counts as aligned and is held in place relative to the ship.
@@ -224,7 +224,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 targP2 = transform.position + (130f) * ship.transform.forward - (42f) * ship.transform.right;
                 UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
                 message = "The first tugboat will be pulling this ship from the right side.\n\n" + "The second tugboat will maneuver to a similar towing position on the left side.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 10);
+                this.Messanger(message, 10);
             }
         }
         else if (state == ShipDriveState.PulledStraightPre)
@@ -253,7 +253,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         {
             // One-frame state whose only job is to queue this message.
             message = "Tugboats move relatively slow but have powerful engines.";
-            this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 10);
+            this.Messanger(message, 10);
             state = ShipDriveState.WaitForTugToPull;
         }
         else if (state == ShipDriveState.WaitForTugToPull)
@@ -278,7 +278,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 // ahead and 22 to port, fixed at this frame's pose.
                 RotationPoint = transform.TransformPoint(new Vector3((float) -22, (float) 0, (float) 350));
                 message = "With both tugboats in place, the ship is slowly towed towards the berth.\n\n" + "Depending on the size of the ship and the layout of the port, the harbor pilot " + "may partially use the ship's engines to help the tugboats tow the ship.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 18);
+                this.Messanger(message, 18);
             }
         }
         else if (state == ShipDriveState.PulledStraight2)
@@ -344,7 +344,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
             GetComponent<Rigidbody>().drag = 0.95f;
             state = ShipDriveState.RotateToDock2;
             message = "Once the ship is near the berth, the tow cables are released and the tugboats will " + "now maneuver so they can push the boat sideways towards the berth.\n\n" + "Some ships have small engines that can produce sideways thrust; here the tugboats will carefully" + " push the ship on its side.";
-            this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 20);
+            this.Messanger(message, 20);
             // The ropes are set visible above but hidden again before the frame ends. Since this
             // state lasts one frame, they are never drawn in the released phase.
             RuntimeServices.SetProperty(tug1Sc, "showRope", false);
@@ -369,7 +369,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 if (!ReplayMode) GetComponent<Rigidbody>().isKinematic = false;
                 state = ShipDriveState.RotateToDock3;
                 message = "All maneuvers involving multiple tugboats require careful coordination. " + "It is the responsibility of the harbor pilot to coordinate the movement of " + "the tugboats and ensure the ship is moved as necessary.\n\nIt takes years of " + "experience to master the process, but it is always a stressful job.";
-                this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 20);
+                this.Messanger(message, 20);
             }
         }
         else if (state == ShipDriveState.RotateToDock3)
@@ -384,12 +384,12 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         else if (state == ShipDriveState.RotateToDock4)
         {
             message = "When the ship is near enough, ropes can be used to fine tune its placement" + " and secure it to eliminate any movement during loading and unloading.\n\n" + "The ship is now docked.  A port specialist will now board in order to " + "negotiate the logistics of the unloading and loading process.";
-            this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 15);
+            this.Messanger(message, 15);
             state = ShipDriveState.RotateToDock5;
             message = "This demonstration is now completed!";
             // Duration 9999 keeps this last message on screen for as long as the demo is left
             // open.
-            this.Messanger((string) RuntimeServices.Coerce(message, typeof(string)), (float) 9999);
+            this.Messanger(message, 9999);
         }
         else if (state == ShipDriveState.RotateToDock5) Time.timeScale = (float) 0;
     }
