@@ -193,9 +193,8 @@ public class ShipAutoDrive : MonoBehaviour {
 				UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
 				nextPos = (this.transform.position + (550 * this.transform.forward) + (((float)31.5) * this.transform.right));
 				UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
-				int tIdx = 0;
 				object tObj = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
-				RuntimeServices.SetProperty(tObj, "nextPtIdx", tIdx);
+				RuntimeServices.SetProperty(tObj, "nextPtIdx", 0);
 				// Resets the tug's trajectory index to the first point just pushed. The propagate
 				// call writes the fetched moveInfo back onto tug1Sc so the index change is kept on
 				// the script.
@@ -224,9 +223,8 @@ public class ShipAutoDrive : MonoBehaviour {
 					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
 					nextPos = transform.position + 70 * ship.transform.forward - 40 * ship.transform.right;
 					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
-					int tIdx = 0;
 					object tObj = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
-					RuntimeServices.SetProperty(tObj, "nextPtIdx", tIdx);
+					RuntimeServices.SetProperty(tObj, "nextPtIdx", 0);
 					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", tObj)});
 					tVar = ("Once the harbor pilot is boarded and in control of the ship, additional tugboats are dispatched" + " to help with the berthing maneuver.\n\n" + "The tugboat that ferried the harbor pilot will take the right towing position.\n\n" + "One additional tugboat is dispatched to help tow the ship.");
 					Messanger(tVar, 20);
@@ -240,9 +238,9 @@ public class ShipAutoDrive : MonoBehaviour {
 			if (pilotAngle < 0.2) {
 				RuntimeServices.SetProperty(tug1Sc, "cmdState", TugCommand.StayFixedRel);
 				if (tug1.transform.localPosition.z < -20) {
-					float upX = (tug1.transform.localPosition.z + 0.08f);
+					float upZ = (tug1.transform.localPosition.z + 0.08f);
 					UnityEngine.Vector3 tempLocPos = tug1.transform.localPosition;
-					tempLocPos.z = upX;
+					tempLocPos.z = upZ;
 					tug1.transform.localPosition = tempLocPos;
 				}
 				if (tug1.transform.localPosition.x > 23) {
@@ -359,9 +357,8 @@ public class ShipAutoDrive : MonoBehaviour {
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
 			nextPos = bwPos - 92 * transform.forward - 42 * transform.right;
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
-			int tIdx = 0;
 			object tObj = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
-			RuntimeServices.SetProperty(tObj, "nextPtIdx", tIdx);
+			RuntimeServices.SetProperty(tObj, "nextPtIdx", 0);
 			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", tObj)});
 			nextPos = bwPos + 110 * transform.forward - 56 * transform.right;
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
@@ -379,9 +376,8 @@ public class ShipAutoDrive : MonoBehaviour {
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
 			nextPos = bwPos - 41 * transform.forward - 42 * transform.right;
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[] {nextPos}, typeof(UnityEngine.MonoBehaviour));
-			int tIdx2 = 0;
 			object tObj2 = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
-			RuntimeServices.SetProperty(tObj2, "nextPtIdx", tIdx2);
+			RuntimeServices.SetProperty(tObj2, "nextPtIdx", 0);
 			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", tObj2)});
 			// Higher drag from here on damps motion while the tugs push.
 			rigidbody.drag = 0.95f;

@@ -87,11 +87,11 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         object diff = RuntimeServices.InvokeBinaryOperator("op_Subtraction", transform.position, CenterOfUniv);
         // A point 75 units ahead of the ship's origin along its local z. Arrival tests are
         // measured from this point rather than from the pivot.
-        Vector3 _dpos = transform.TransformPoint(new Vector3((float) 0, (float) 0, (float) 75));
-        float _dist;
+        Vector3 bwPos = transform.TransformPoint(new Vector3((float) 0, (float) 0, (float) 75));
+        float distToTarg;
         string message;
-        Vector3 _pt1;
-        Vector3 _pt2;
+        Vector3 tug1Pos;
+        Vector3 tug2Pos;
         Vector3 targP2;
         // While prompting, nothing advances. The early return also keeps tug commands from being
         // issued.
@@ -111,13 +111,13 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         }
         else if (state == ShipDriveState.DriveToOuterRing)
         {
-            _dist = (_dpos - targP).magnitude;
+            distToTarg = (bwPos - targP).magnitude;
             targP2 = new Vector3();
             AutoDriveToEdge();
             // Checking for an empty trajectory makes this block run once: after the pushes below,
             // length is at least 1. Without the check, waypoints and messages would be queued
-            // again every frame while _dist < 650.
-            if (_dist < 650 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "length"), 1)))
+            // again every frame while distToTarg < 650.
+            if (distToTarg < 650 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "length"), 1)))
             {
                 RuntimeServices.SetProperty(tug1Sc, "cmdState", TugCommand.MoveTo);
                 // Tug 1 waypoints are offsets in the ship's frame: forward along the bow, positive
@@ -133,13 +133,12 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
                 targP2 = transform.position + (550f) * transform.forward + (31.5f) * transform.right;
                 UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-                int _do1 = 0;
-                object _o1 = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
+                object tObj = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
                 // Restarts the tug at the first pushed waypoint. moveInfo is read as a copy here,
                 // so the changed value has to be written back to the tug script on the next line.
                 // Otherwise nextPtIdx stays unchanged on the tug.
-                RuntimeServices.SetProperty(_o1, "nextPtIdx", _do1);
-                UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", _o1) });
+                RuntimeServices.SetProperty(tObj, "nextPtIdx", 0);
+                UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", tObj) });
                 message = "The exact maneuver needed to berth the ship depends on the port layout and the " + "direction from which the ship arrives.\n\n" + "In this case, a straight approach will be demonstrated.";
                 this.Messanger(message, 15);
                 message = "Here the harbor pilot is using one of the tugboats to approach the ship.  As " + "the tugboat approaches, the ship further reduces speed.";
@@ -149,7 +148,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
             }
             // This is the same one-shot guard for tug 2. It only fires once the bow point is
             // within 10 units of targP.
-            if (_dist < 10 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "length"), 1)))
+            if (distToTarg < 10 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "length"), 1)))
             {
                 RuntimeServices.SetProperty(tug2Sc, "cmdState", TugCommand.MoveTo);
                 // Tug 2 uses negative right offsets, which puts it on the port side. The first
@@ -165,41 +164,40 @@ public class ShipAutoDriveInReplay : MonoBehaviour
                 UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
                 targP2 = transform.position + 70f * ship.transform.forward - 40f * ship.transform.right;
                 UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-                int _do2 = 0;
-                object _o2 = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
-                RuntimeServices.SetProperty(_o2, "nextPtIdx", _do2);
-                UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", _o2) });
+                object tObj2 = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
+                RuntimeServices.SetProperty(tObj2, "nextPtIdx", 0);
+                UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", tObj2) });
                 message = "Once the harbor pilot is boarded and in control of the ship, additional tugboats are dispatched" + " to help with the berthing maneuver.\n\n" + "The tugboat that ferried the harbor pilot will take the right towing position.\n\n" + "One additional tugboat is dispatched to help tow the ship.";
                 this.Messanger(message, 20);
             }
             // Angle in degrees between the ship's heading and tug 1's heading. Below 0.2 degrees
             // the tug counts as aligned and is held in place relative to the ship.
-            float _ang = Vector3.Angle(transform.forward, (Vector3) (UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "transform"), "forward")));
-            if (_ang < 0.2f)
+            float pilotAngle = Vector3.Angle(transform.forward, (Vector3) (UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "transform"), "forward")));
+            if (pilotAngle < 0.2f)
             {
                 RuntimeServices.SetProperty(tug1Sc, "cmdState", TugCommand.StayFixedRel);
                 // Draws tug 1 in toward local z = -20 by 0.08 units per frame. The step is per
                 // frame, not per second, so the speed depends on frame rate.
                 if ((tug1.transform.localPosition.z < -20))
                 {
-                    float _rhs1 = tug1.transform.localPosition.z + 0.08f;
-                    Vector3 _o4 = tug1.transform.localPosition;
-                    _o4.z = _rhs1;
-                    tug1.transform.localPosition = _o4;
+                    float upZ = tug1.transform.localPosition.z + 0.08f;
+                    Vector3 tempLocPos = tug1.transform.localPosition;
+                    tempLocPos.z = upZ;
+                    tug1.transform.localPosition = tempLocPos;
                 }
                 // Also eases tug 1 toward local x = 23 by 0.05 units per frame. Both nudges stop
                 // once their limits are passed.
                 if ((tug1.transform.localPosition.x > 23))
                 {
-                    float _rhs2 = tug1.transform.localPosition.x - 0.05f;
-                    Vector3 _o6 = tug1.transform.localPosition;
-                    _o6.x = _rhs2;
-                    tug1.transform.localPosition = _o6;
+                    float upX = tug1.transform.localPosition.x - 0.05f;
+                    Vector3 tempLocPos = tug1.transform.localPosition;
+                    tempLocPos.x = upX;
+                    tug1.transform.localPosition = tempLocPos;
                 }
             }
             // && binds tighter than ||. Outside replay, a ship slower than 0.2 also triggers the
-            // change; in replay mode only _dist < 1 does.
-            if ((!ReplayMode && GetComponent<Rigidbody>().velocity.magnitude < 0.2f || _dist < 1))
+            // change; in replay mode only distToTarg < 1 does.
+            if ((!ReplayMode && GetComponent<Rigidbody>().velocity.magnitude < 0.2f || distToTarg < 1))
             {
                 state = ShipDriveState.PulledStraightPre;
                 RuntimeServices.SetProperty(tug1Sc, "cmdState", TugCommand.MoveTo);
@@ -260,13 +258,13 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         {
             // Tug positions in the ship's local frame. z > 60 means the tug is more than 60 units
             // ahead of the ship's origin, which is when its tow rope is drawn.
-            _pt1 = transform.InverseTransformPoint(tug1.transform.position);
-            if (_pt1.z > 60) RuntimeServices.SetProperty(tug1Sc, "showRope", true);
-            _pt2 = transform.InverseTransformPoint(tug2.transform.position);
-            float _ang = Vector3.Angle(transform.forward, (Vector3) (UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "transform"), "forward")));
+            tug1Pos = transform.InverseTransformPoint(tug1.transform.position);
+            if (tug1Pos.z > 60) RuntimeServices.SetProperty(tug1Sc, "showRope", true);
+            tug2Pos = transform.InverseTransformPoint(tug2.transform.position);
+            float pilotAngle = Vector3.Angle(transform.forward, (Vector3) (UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "transform"), "forward")));
             // Tug 2's rope also needs it to be heading-aligned within 0.2 degrees; tug 1's rope
             // only needs the distance.
-            if (_ang < 0.2f && _pt2.z > 60) RuntimeServices.SetProperty(tug2Sc, "showRope", true);
+            if (pilotAngle < 0.2f && tug2Pos.z > 60) RuntimeServices.SetProperty(tug2Sc, "showRope", true);
             // Towing starts only when both tugs report Idle, presumably after finishing their
             // queued paths. Until then the state waits here.
             if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(tug1Sc, "Idle")) && RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(tug2Sc, "Idle")))
@@ -285,7 +283,7 @@ public class ShipAutoDriveInReplay : MonoBehaviour
         {
             TowToRotationPoint();
             // Rotation begins when the bow point is within 10 units of RotationPoint.
-            if ((RotationPoint - _dpos).magnitude < 10) state = ShipDriveState.RotateToDock1;
+            if ((RotationPoint - bwPos).magnitude < 10) state = ShipDriveState.RotateToDock1;
         }
         else if (state == ShipDriveState.RotateToDock1)
         {
@@ -296,50 +294,48 @@ public class ShipAutoDriveInReplay : MonoBehaviour
             RuntimeServices.SetProperty(tug1Sc, "cmdState", TugCommand.MoveTo);
             RuntimeServices.SetProperty(tug2Sc, "cmdState", TugCommand.MoveTo);
             // Tug 1 crosses from starboard, ahead of the bow, to the port side, ending about 42
-            // units to port of the bow point. Offsets are taken from _dpos, not from the ship's
+            // units to port of the bow point. Offsets are taken from bwPos, not from the ship's
             // origin.
-            targP2 = _dpos + (100f) * transform.forward + (20f) * transform.right;
+            targP2 = bwPos + (100f) * transform.forward + (20f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos + (110f) * transform.forward - (5f) * transform.right;
+            targP2 = bwPos + (110f) * transform.forward - (5f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos + (30f) * transform.forward - (55f) * transform.right;
+            targP2 = bwPos + (30f) * transform.forward - (55f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (35f) * transform.forward - (70f) * transform.right;
+            targP2 = bwPos - (35f) * transform.forward - (70f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (70f) * transform.forward - (62f) * transform.right;
+            targP2 = bwPos - (70f) * transform.forward - (62f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (90f) * transform.forward - (55f) * transform.right;
+            targP2 = bwPos - (90f) * transform.forward - (55f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (92f) * transform.forward - (42f) * transform.right;
+            targP2 = bwPos - (92f) * transform.forward - (42f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            int _do1 = 0;
-            object _o1 = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
+            object tObj = UnityRuntimeServices.GetProperty(tug1Sc, "moveInfo");
             // Write back the restart index, as earlier, so tug 1 starts from the first new
             // waypoint.
-            RuntimeServices.SetProperty(_o1, "nextPtIdx", _do1);
-            UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", _o1) });
+            RuntimeServices.SetProperty(tObj, "nextPtIdx", 0);
+            UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug1Sc, "moveInfo", tObj) });
             // Tug 2 swings wide to port, up to 130 units off, and ends 42 to port of the bow
             // point, next to tug 1.
-            targP2 = _dpos + (110f) * transform.forward - (56f) * transform.right;
+            targP2 = bwPos + (110f) * transform.forward - (56f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos + (132f) * transform.forward - (92f) * transform.right;
+            targP2 = bwPos + (132f) * transform.forward - (92f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos + (100f) * transform.forward - (130f) * transform.right;
+            targP2 = bwPos + (100f) * transform.forward - (130f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos + (40f) * transform.forward - (120f) * transform.right;
+            targP2 = bwPos + (40f) * transform.forward - (120f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (0f) * transform.forward - (95f) * transform.right;
+            targP2 = bwPos - (0f) * transform.forward - (95f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (35f) * transform.forward - (75f) * transform.right;
+            targP2 = bwPos - (35f) * transform.forward - (75f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (37f) * transform.forward - (65f) * transform.right;
+            targP2 = bwPos - (37f) * transform.forward - (65f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            targP2 = _dpos - (41f) * transform.forward - (42f) * transform.right;
+            targP2 = bwPos - (41f) * transform.forward - (42f) * transform.right;
             UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo"), "traj"), "Push", new object[]{targP2}, typeof(MonoBehaviour));
-            int _do2 = 0;
-            object _o2 = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
-            RuntimeServices.SetProperty(_o2, "nextPtIdx", _do2);
-            UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", _o2) });
+            object tObj2 = UnityRuntimeServices.GetProperty(tug2Sc, "moveInfo");
+            RuntimeServices.SetProperty(tObj2, "nextPtIdx", 0);
+            UnityRuntimeServices.PropagateValueTypeChanges(new global::UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new global::UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(tug2Sc, "moveInfo", tObj2) });
             // The higher drag damps the ship's motion while the tugs reposition to push.
             GetComponent<Rigidbody>().drag = 0.95f;
             state = ShipDriveState.RotateToDock2;
